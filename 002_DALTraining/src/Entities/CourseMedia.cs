@@ -23,7 +23,7 @@ namespace DAL.Training.Entities
         /// audit is filled into a fresh CreateModify, so the two records never share one audit
         /// object.
         /// </summary>
-        public CoursePlanMedia ConvertToCoursePlanMedia(SharedKernel.Global.Entities.CreateModify audit, int coursePlanCode,SharedKernel.Global.Entities.CreateModify.FillOptions fillOption)
+        public CoursePlanMedia ConvertToCoursePlanMedia(SharedKernel.Global.Entities.CreateModify audit, int coursePlanCode,SharedKernel.Global.Entities.CreateModify.FillOptions fillOption = SharedKernel.Global.Entities.CreateModify.FillOptions.All)
         {
 
             var mediaCoursePlan = new CoursePlanMedia()

@@ -2,9 +2,7 @@ using DAL.Training.ApplicationContext;
 using DAL.Training.Entities;
 using DAL.Training.IRepositories;
 using SharedKernel.Global.Entities;
-using SharedKernel.Training;
-using SharedKernel.Training.Entities;
-using DALTATO.ExtensionMethods.Collections;
+using SharedKernel.Training.Enums;
 
 namespace DAL.Training.Repositories
 {

@@ -8,9 +8,9 @@ using DAL.Training.Entities;
 using DAL.Training.IRepositories;
 using DAL.Training.Model;
 using Microsoft.EntityFrameworkCore;
-using DALTATO.Dapper;
-using DALTATO.ExtensionMethods;
-using DALTATO.ExtensionMethods.Paging;
+using SST.Dapper;
+using SST.ExtensionMethods;
+using SST.ExtensionMethods.Paging;
 using SharedKernel.Global.Entities;
 using SharedKernel.Training.Enums;
 

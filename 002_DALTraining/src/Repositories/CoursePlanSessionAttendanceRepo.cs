@@ -4,7 +4,7 @@ using DAL.Training.IRepositories;
 using DAL.Training.Model;
 using Microsoft.EntityFrameworkCore;
 using SharedKernel.Global.Entities;
-using DALTATO.ExtensionMethods;
+using SST.ExtensionMethods;
 
 namespace DAL.Training.Repositories;
 

@@ -4,8 +4,8 @@ using DAL.Training.IRepositories;
 using DAL.Training.Model;
 using Microsoft.EntityFrameworkCore;
 using SharedKernel.Global.Entities;
-using DALTATO.ExtensionMethods;
-using DALTATO.ExtensionMethods.Paging;
+using SST.ExtensionMethods;
+using SST.ExtensionMethods.Paging;
 
 namespace DAL.Training.Repositories;
 /// <summary>

@@ -4,8 +4,8 @@ using DAL.Training.IRepositories;
 using DAL.Training.Model;
 using Microsoft.EntityFrameworkCore;
 using SharedKernel.Global.Entities;
-using DALTATO.ExtensionMethods;
-using DALTATO.ExtensionMethods.Paging;
+using SST.ExtensionMethods;
+using SST.ExtensionMethods.Paging;
 namespace DAL.Training.Repositories;
 /// <summary>
 /// Repository for courses together with their media and outline children, which are added and
@@ -140,7 +140,7 @@ public class CourseRepo : ICourseRepo<Course>
     public bool CheckCoursePlanMediaFileExistsInCourseMedias(string fileName)
     {
         // The comparison is case sensitive, so "a.pdf" and "A.pdf" are treated as different files.
-        return _context.CourseMedias.Any(x => x.FileName.Equals(fileName, StringComparison.Ordinal));
+        return _context.CourseMedias.Any(x => x.FileName == fileName);
     }
     #endregion
 }

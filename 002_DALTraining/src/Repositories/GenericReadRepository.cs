@@ -1,5 +1,4 @@
 using DAL.Training.ApplicationContext;
-using SharedKernel.DAL.Repositories;
 using System;
 using System.Collections.Generic;
 using System.Linq;

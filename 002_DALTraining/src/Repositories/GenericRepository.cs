@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SharedKernel.DAL.Repositories;
 
 namespace DAL.Training.Repositories
 {

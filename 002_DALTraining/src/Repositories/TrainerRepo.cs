@@ -1,7 +1,6 @@
 using Dapper;
 using DAL.Training.ApplicationContext;
 using DAL.Training.Entities;
-using DAL.Training.Mapping;
 using DAL.Training.Model;
 using Microsoft.EntityFrameworkCore;
 using SharedKernel.Global.Entities;

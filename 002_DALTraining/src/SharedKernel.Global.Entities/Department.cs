@@ -1,0 +1,7 @@
+namespace SharedKernel.Global.Entities
+{
+    public class Department
+    {
+        public int DepartmentCode { get; set; }
+    }
+}

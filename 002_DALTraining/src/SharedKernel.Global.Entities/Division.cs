@@ -1,0 +1,7 @@
+namespace SharedKernel.Global.Entities
+{
+    public class Division
+    {
+        public int DivisionCode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SharedKernel.Global.Entities
+{
+    public class Level
+    {
+        public byte LevelCode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SharedKernel.Global.Entities
+{
+    public class Notification
+    {
+        public int NotificationCode { get; set; }
+    }
+}

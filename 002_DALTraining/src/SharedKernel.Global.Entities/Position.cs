@@ -1,0 +1,7 @@
+namespace SharedKernel.Global.Entities
+{
+    public class Position
+    {
+        public string PositionCode { get; set; }
+    }
+}

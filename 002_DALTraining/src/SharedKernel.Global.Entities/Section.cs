@@ -1,0 +1,7 @@
+namespace SharedKernel.Global.Entities
+{
+    public class Section
+    {
+        public string SectionCode { get; set; }
+    }
+}

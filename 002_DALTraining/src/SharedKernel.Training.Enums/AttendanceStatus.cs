@@ -1,0 +1,7 @@
+namespace SharedKernel.Training.Enums
+{
+    public enum AttendanceStatus : byte
+    {
+        Absent = 0
+    }
+}

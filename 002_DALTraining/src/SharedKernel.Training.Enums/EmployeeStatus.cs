@@ -1,0 +1,7 @@
+namespace SharedKernel.Training.Enums
+{
+    public enum EmployeeStatus : byte
+    {
+        Active = 1
+    }
+}
