@@ -280,8 +280,8 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             var managerEmployeeCodes = GetEmployeeCodesByManagerUserCode(search.ManagerUserCode.GetValueOrDefault());
 
             // Plans tied to named employees must list one of the manager's employees. The three
-            // sets are built from separate conditions and joined by AddRange without removing
-            // duplicates.
+            // sets are built from separate conditions and joined by AddRange; a plan found by more
+            // than one of them is returned once.
             var solution2 = solution.Where(p =>
                 p.IsDependOnEmployee &&
                 p.CoursePlanEmployees.Select(x => x.EmployeeCode).Intersect(managerEmployeeCodes).Any()).ToList();
@@ -302,7 +302,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             coursePlanList.AddRange(solution2);
             coursePlanList.AddRange(solution3);
 
-            return coursePlanList;
+            return coursePlanList.Distinct().ToList();
         }
 
         return solution.ToList();
