@@ -7,7 +7,7 @@ using SharedKernel.Global.Dto;
 using SharedKernel.Global.Entities;
 using SharedKernel.Global.Log;
 using SharedKernel.Global.SendEmailSetting;
-using SharedKernel.Training;
+using SharedKernel.Training.Enums;
 using SST.ExtensionMethods.Paging;
 using SST.Exceptions;
 using Models.Training;
@@ -146,7 +146,7 @@ namespace BLL.Training.AppServices
 
             var employeeDto = _mapper.Map<EmployeeDto>(employeeEntity);
 
-            var actionByEmployee = _unitOfWork.CommonRepo.GetEmployee(LogData.UserCode);
+            var actionByEmployee = _unitOfWork.CommonRepo.GetEmployeeByUser(LogData.UserCode);
 
             var actionByDto = _mapper.Map<EmployeeDto>(actionByEmployee);
 
