@@ -7,7 +7,6 @@ using Models.Training;
 using Models.Training.Resource;
 using SST.ExtensionMethods.Paging;
 using SST.Exceptions;
-using SST.ArchitectureBase.Extensions;
 using SharedKernel.Global.Log;
 
 namespace BLL.Training.AppServices;

@@ -1,8 +1,12 @@
+using AutoMapper;
+using BLL.Training.Mapping;
 using DAL.Training;
 using DAL.Training.ApplicationContext;
 using DAL.Training.Entities;
 using Microsoft.EntityFrameworkCore;
+using Models.Training;
 using SharedKernel.Global.Entities;
+using SharedKernel.Global.Log;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,6 +18,12 @@ namespace Training.Tests;
 /// </summary>
 public static class TestDatabase
 {
+    public static readonly IMapper Mapper = new MapperConfiguration(p => p.AddProfile<TrainingProfile>()).CreateMapper();
+
+    public static LogData Log(int user = 1) => new() { UserCode = user };
+
+    public static CreateModifyDto AuditDto(int user = 1) => new() { CreatedBy = user, ModifiedBy = user, CreationDate = DateTime.Today };
+
     public static UnitOfWork Create(string countryCode = "EG")
     {
         var file = Path.Combine(Path.GetTempPath(), $"training-{Guid.NewGuid():N}.db");
@@ -25,6 +35,11 @@ public static class TestDatabase
         context.Database.ExecuteSqlRaw(File.ReadAllText("schema.sql"));
         return new UnitOfWork(context);
     }
+
+    /// <summary>
+    /// Another unit of work on the same database, as the next request of a caller gets.
+    /// </summary>
+    public static UnitOfWork Open() => new(new TrainingContext());
 
     public static CreateModify Audit(int user = 1) => new() { CreatedBy = user, CreationDate = DateTime.Today.AddDays(-1) };
 

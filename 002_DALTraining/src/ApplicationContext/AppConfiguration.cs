@@ -11,5 +11,10 @@ namespace DAL.Training.ApplicationContext
         /// Root folder of the branch's files when they are kept on the local disk.
         /// </summary>
         public static string BranchFolder { get; set; }
+        /// <summary>
+        /// Address at which the branch folder is served; course cover photos are linked below it.
+        /// </summary>
+        public static string BranchFolderUrl { get; set; }
+        public static string AzureStorageConnectionString { get; set; }
     }
 }

@@ -1,0 +1,9 @@
+namespace Models.Training
+{
+    public class CourseCategoryGridDto
+    {
+        public int CourseCategoryCode { get; set; }
+        public string Name { get; set; }
+        public string Arabic_Name { get; set; }
+    }
+}

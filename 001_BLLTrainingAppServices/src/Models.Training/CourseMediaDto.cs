@@ -1,0 +1,19 @@
+namespace Models.Training
+{
+    /// <summary>
+    /// A course media with the bytes of its file; ClientCode and BranchId pick the Azure container.
+    /// </summary>
+    public class CourseMediaDto
+    {
+        public int CourseMediaCode { get; set; }
+        public int CourseCode { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public string Link { get; set; }
+        public string FileName { get; set; }
+        public byte[] Content { get; set; }
+        public int ClientCode { get; set; }
+        public int BranchId { get; set; }
+        public CreateModifyDto Audit { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Models.Training
+{
+    public class CoursePlanPositionDto
+    {
+        public int CoursePlanPositionCode { get; set; }
+        public int CoursePlanCode { get; set; }
+        public string PositionCode { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Models.Training
+{
+    public class EmployeeListDto
+    {
+        public int EmployeeCode { get; set; }
+        public string Name { get; set; }
+        public string Arabic_Name { get; set; }
+    }
+}
