@@ -46,7 +46,7 @@ namespace BLL.Training.Helper
                 foreach (var employee in recipients)
                 {
                     string Fill(string text) => text.Replace("{EmployeeName}", employee.Name)
-                        .Replace("{CourseName}", plan.Course?.Name)
+                        .Replace("{CourseName}", plan.Course.Name)
                         .Replace("{CoursePlanNumber}", plan.CoursePlanNumber.ToString())
                         .Replace("{FromDate}", plan.FromDate.ToString("yyyy-MM-dd"))
                         .Replace("{ToDate}", plan.ToDate.ToString("yyyy-MM-dd"))
