@@ -1,3 +1,4 @@
+using BLL.Training.Helper;
 using SharedKernel.Global.Entities;
 using static Training.Tests.TestDatabase;
 
@@ -16,7 +17,7 @@ public class CommonRepoTests
              new SecurityUser { SecurityUserCode = 4, EmployeeCode = 40, Name = "sara" },
              new SecurityUser { SecurityUserCode = 5, Name = "admin" },
              new Language { LanguageCode = 1, Name = "English", Arabic_Name = "الإنجليزية" });
-        Execute("INSERT INTO EmailTemplate (EmailTemplateTypeCode, Subject, Body, SubjectAppendCode) VALUES (2, 'Received', 'Hello', 1)");
+        Mail.Template(EmailTemplateTypesCode.CoursePlanRegistrationReceived, "Received", "Hello", subjectAppendCode: true);
         var common = unitOfWork.CommonRepo;
 
         Assert.True(common.GetIsAzureWorked());

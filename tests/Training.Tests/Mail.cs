@@ -16,11 +16,8 @@ public static class Mail
     public static SendMailData Settings(SimpleSmtpServer server) => new() { Host = "127.0.0.1", Port = server.Configuration.Port, FromAddress = "training@example.com" };
 
     public static void Template(EmailTemplateTypesCode type, string subject, string body, bool subjectAppendCode = false)
-    {
-        using var connection = new System.Data.SqlClient.SqlConnection(DAL.Training.ApplicationContext.AppConfiguration.BranchConnectionString);
-        Dapper.SqlMapper.Execute(connection, "INSERT INTO EmailTemplate (EmailTemplateTypeCode, Subject, Body, SubjectAppendCode) VALUES (@type, @subject, @body, @subjectAppendCode)",
-            new { type = (int)type, subject, body, subjectAppendCode });
-    }
+        => TestDatabase.Execute("INSERT INTO EmailTemplate (EmailTemplateTypeCode, Subject, Body, SubjectAppendCode) VALUES ({0}, {1}, {2}, {3})",
+            (int)type, subject, body, subjectAppendCode);
 
     public static string Body(SmtpMessage message) => message.MessageParts[0].BodyData.Trim();
 }

@@ -53,10 +53,13 @@ public static class TestDatabase
         context.SaveChanges();
     }
 
-    public static void Execute(string sql)
+    /// <summary>
+    /// Runs sql with its values passed as parameters {0}, {1}, ….
+    /// </summary>
+    public static void Execute(string sql, params object[] parameters)
     {
         using var context = new TrainingContext();
-        context.Database.ExecuteSqlRaw(sql);
+        context.Database.ExecuteSqlRaw(sql, parameters);
     }
 
     public static T Read<T>(Func<TrainingContext, T> query)
