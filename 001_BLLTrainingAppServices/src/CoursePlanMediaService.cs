@@ -145,9 +145,10 @@ public class CoursePlanMediaService : ICoursePlanMediaService, ILogData
                 stream.Close();
             }
 
-            // The old file is deleted only on edits and only when no other plan media still uses
-            // that name in the shared folder.
-            if (id != 0 && deletedFile != string.Empty && !_unitOfWork.CoursePlanRepository.CheckCourseMediaFileExistsInCoursePlanMedias(deletedFile))
+            // The old file is deleted only on edits and only when no other plan media, and no
+            // course media, still uses that name in the shared folder.
+            if (id != 0 && deletedFile != string.Empty && !_unitOfWork.CoursePlanRepository.CheckCourseMediaFileExistsInCoursePlanMedias(deletedFile)
+                && !_unitOfWork.CourseRepository.CheckCoursePlanMediaFileExistsInCourseMedias(deletedFile))
                 await azureStorageManagement.DeleteFile(courseCode.ToString(courseCodeFormat) ?? "",
                     deletedFile);
         }
@@ -164,7 +165,8 @@ public class CoursePlanMediaService : ICoursePlanMediaService, ILogData
                 stream.Close();
             }
 
-            if (id != 0 && deletedFile != string.Empty && !_unitOfWork.CoursePlanRepository.CheckCourseMediaFileExistsInCoursePlanMedias(deletedFile))
+            if (id != 0 && deletedFile != string.Empty && !_unitOfWork.CoursePlanRepository.CheckCourseMediaFileExistsInCoursePlanMedias(deletedFile)
+                && !_unitOfWork.CourseRepository.CheckCoursePlanMediaFileExistsInCourseMedias(deletedFile))
                 localStorageManagement.DeleteFile(ApplicationContext.AppConfiguration.BranchFolder,
                     courseCode.ToString(courseCodeFormat), deletedFile);
         }

@@ -51,6 +51,11 @@ public class MediaServiceTests
 
         Service().Remove(model.CourseMediaCode);
         Assert.Empty(Service().GetAll());
+
+        var link = new CourseMediaDto { CourseCode = plan.CourseCode, Title = "Video", Link = "https://videos.example/1", Audit = AuditDto() };
+        await Service().SaveAsync(link);
+        await Service().SaveAsync(Upload("clip.mp4", [9]), link.CourseMediaCode);
+        Assert.Equal([9], (await Service().GetById(link.CourseMediaCode, 1, 1)).Content);
     }
 
     [Fact]
@@ -81,6 +86,19 @@ public class MediaServiceTests
 
         Service().Remove(model.CoursePlanMediaCode);
         Assert.Single(Service().GetAll());
+
+        var link = new CoursePlanMediaDto { CoursePlanCode = plan.CoursePlanCode, Title = "Video", Link = "https://videos.example/1", Audit = AuditDto() };
+        await Service().SaveAsync(link);
+        await Service().SaveAsync(Upload([9]), link.CoursePlanMediaCode);
+        Assert.Equal([9], (await Service().GetById(link.CoursePlanMediaCode, 1, 1)).Content);
+
+        // A plan media copied from a course media shares its file, which the course media keeps.
+        var courseMedia = new CourseMediaDto { CourseCode = plan.CourseCode, Title = "Slides", FileName = "s.pdf", Content = [7], Audit = AuditDto() };
+        await new CourseMediaService(Open(), Mapper) { LogData = Log() }.SaveAsync(courseMedia);
+        var copy = new CoursePlanMedia { CoursePlanCode = plan.CoursePlanCode, FileName = courseMedia.FileName, Audit = Audit() };
+        Seed(copy);
+        await Service().SaveAsync(Upload([8]), copy.CoursePlanMediaCode);
+        Assert.Equal([7], (await new CourseMediaService(Open(), Mapper).GetById(courseMedia.CourseMediaCode, 1, 1)).Content);
     }
 
     [Fact]
@@ -106,5 +124,11 @@ public class MediaServiceTests
 
         var blobs = new BlobContainerClient(AppConfiguration.AzureStorageConnectionString, $"medium-{clientCode}-2").GetBlobs().Select(p => p.Name);
         Assert.Equal(new[] { $"Training/0000001/{replacement.FileName}", $"Training/0000001/{planMedia.FileName}" }.Order(), blobs.Order());
+
+        var copy = new CoursePlanMedia { CoursePlanCode = plan.CoursePlanCode, FileName = replacement.FileName, Audit = Audit() };
+        Seed(copy);
+        planMedia.Content = [2];
+        await new CoursePlanMediaService(Open(), Mapper) { LogData = Log() }.SaveAsync(planMedia, copy.CoursePlanMediaCode);
+        Assert.Equal(content, (await new CourseMediaService(Open(), Mapper).GetById(media.CourseMediaCode, clientCode, 2)).Content);
     }
 }

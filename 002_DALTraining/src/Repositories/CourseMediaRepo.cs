@@ -72,7 +72,7 @@ namespace DAL.Training.Repositories
             entity.Audit.CreatedBy = course.Audit.CreatedBy;
 
             // Read before SetValues, which overwrites FileName on the tracked row.
-            var oldMediaDeletedFlag = course.FileName != entity.FileName ? course.FileName : string.Empty;
+            var oldMediaDeletedFlag = course.FileName != entity.FileName ? course.FileName ?? string.Empty : string.Empty;
             _context.Entry(course).CurrentValues.SetValues(entity);
             _context.Entry(course.Audit).CurrentValues.SetValues(entity.Audit);
 
