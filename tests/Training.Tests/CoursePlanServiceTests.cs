@@ -138,6 +138,7 @@ public class CoursePlanServiceTests
         Assert.Equal([all.CoursePlanCode, mine.CoursePlanCode, section.CoursePlanCode],
             service.GetAllSearch(new SearchCoursePlanDto { ManagerUserCode = 9 }).Select(p => p.CoursePlanCode));
         Assert.Equal(4, service.GetAllSearch(new SearchCoursePlanDto()).Count);
+        Assert.Equal(section.CoursePlanCode, Assert.Single(service.GetAllSearch(new SearchCoursePlanDto { CourseCategoryCode = section.Course.CourseCategoryCode })).CoursePlanCode);
 
         Seed(new CoursePlanRegistration { CoursePlanCode = all.CoursePlanCode, EmployeeCode = 1, Audit = Audit() });
         Assert.Equal(2, service.GetCoursePlanAllowedToRegisterEmployeesCount(1));

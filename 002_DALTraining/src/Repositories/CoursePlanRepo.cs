@@ -233,6 +233,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         if (!search.IsQuickSearch)
         {
             solution = solution
+                .WhereIf(search.CourseCategoryCode.HasValue, p => p.Course.CourseCategoryCode == search.CourseCategoryCode)
                 .WhereIf(search.CourseCode.HasValue, p => p.CourseCode == search.CourseCode)
                 .WhereIf(search.FromDate.HasValue, p => p.FromDate >= search.FromDate)
                 .WhereIf(search.ToDate.HasValue, p => p.ToDate <= search.ToDate)
