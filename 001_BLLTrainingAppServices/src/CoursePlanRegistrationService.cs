@@ -103,7 +103,7 @@ namespace BLL.Training.AppServices
             // -1 means the employee has no registration for this plan. The rest of the DTO comes
             // from the plan-for-employee lookup, not from the registration itself.
             dto.RegistrationStatus = entity == null ? -1 : entity.RegistrationStatus;
-            dto.CoursePlan.Course.CoverPhotoFileURL = HelperMethods.GetCourseCoverPhotoFileURL(dto.CoursePlan.CourseCode, dto.CoursePlan.Course.CoverPhotoFileName);
+            dto.CoursePlan?.Course.CoverPhotoFileURL = HelperMethods.GetCourseCoverPhotoFileURL(dto.CoursePlan.CourseCode, dto.CoursePlan.Course.CoverPhotoFileName);
 
             if (entity != null)
             {

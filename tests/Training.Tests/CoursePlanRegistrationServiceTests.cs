@@ -68,6 +68,24 @@ public class CoursePlanRegistrationServiceTests
     }
 
     [Fact]
+    public void TargetedPlan_IsOpenOnlyToItsAudience_AndAManagerIsOfferedOnlyTheirOwnEmployees()
+    {
+        using var unitOfWork = Create();
+        var plan = SeedPlan(p => { p.Status = 1; p.IsForAllCompany = false; p.CoursePlanSections = [new() { SectionCode = "HR" }]; });
+        Seed(new Employee { EmployeeCode = 11, Name = "Hala", SectionCode = "HR", Active = 1 },
+             new Employee { EmployeeCode = 12, Name = "Nour", SectionCode = "HR", Active = 1 },
+             new Employee { EmployeeCode = 13, Name = "Sami", SectionCode = "IT", Active = 1 });
+        Execute("INSERT INTO SecurityUserEmployee (SecurityUserCode, EmployeeCode) VALUES (1, 11), (1, 13)");
+        var service = new CoursePlanRegistrationService(Open(), Mapper);
+
+        Assert.Equal([11], service.GetCoursePlanAllowedToRegisterEmployees(plan.CoursePlanCode, 1).Select(p => p.EmployeeCode));
+        Assert.Equal(plan.CoursePlanCode, service.GetCoursePlanRegistrationByEmployeeCode(plan.CoursePlanCode, 11).CoursePlan.CoursePlanCode);
+        var outsider = service.GetCoursePlanRegistrationByEmployeeCode(plan.CoursePlanCode, 13);
+        Assert.Equal(-1, outsider.RegistrationStatus);
+        Assert.Null(outsider.CoursePlan);
+    }
+
+    [Fact]
     public void Register_SeatsTheFirstWithAttendanceAndDegree_QueuesTheNext_TurnsAwayWhenFull()
     {
         using var unitOfWork = Create();

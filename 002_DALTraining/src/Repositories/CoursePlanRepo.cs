@@ -453,12 +453,12 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         }
         else
         {
-            // Targeted plans are not narrowed to the manager's employees here. A plan code that
-            // does not exist throws at this point.
+            // Targeted plans are narrowed to the manager's employees too. A plan code that does
+            // not exist throws at this point.
             var coursePlanEmployeeCodeList = GetEmployeesCodeByPositionsAndLevelsAndSections(coursePlan.CoursePlanSections.Select(x => x.SectionCode).ToList(), coursePlan.CoursePlanPositions.Select(x => x.PositionCode).ToList(),
                     coursePlan.CoursePlanLevels.Select(x => x.LevelCode).ToList());
 
-            return _context.Employees.Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode))
+            return _context.Employees.Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode) && employeeCodeList.Contains(p.EmployeeCode))
                 .ToList();
         }
     }
@@ -493,7 +493,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             coursePlanEmployeeCodeList = GetEmployeesCodeByPositionsAndLevelsAndSections(coursePlan.CoursePlanSections.Select(x => x.SectionCode).ToList(), coursePlan.CoursePlanPositions.Select(x => x.PositionCode).ToList(),
                     coursePlan.CoursePlanLevels.Select(x => x.LevelCode).ToList()).ToList();
 
-            solution = _context.Employees.Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode))
+            solution = _context.Employees.Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode) && employeeCodeList.Contains(p.EmployeeCode))
                 .ToList();
         }
 
