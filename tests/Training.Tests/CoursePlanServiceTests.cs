@@ -75,17 +75,20 @@ public class CoursePlanServiceTests
 
         var edit = NewPlan(seeded, 2);
         edit.Audit = AuditDto(user: 4);
+        var newRoot = Guid.NewGuid();
         edit.CoursePlanOutLines =
         [
-            new() { CoursePlanOutLineCode = root, Name = "Welcome" },
-            new() { CoursePlanOutLineCode = Guid.NewGuid(), Name = "Exits", ParentCode = root, Audit = AuditDto(user: 4) }
+            new() { CoursePlanOutLineCode = root, Name = "Welcome", ParentCode = newRoot },
+            new() { CoursePlanOutLineCode = Guid.NewGuid(), Name = "Exits", ParentCode = root, Audit = AuditDto(user: 4) },
+            new() { CoursePlanOutLineCode = newRoot, Name = "Drills", ParentCode = Guid.Empty, Audit = AuditDto(user: 4) }
         ];
         edit.CoursePlanSections = [new() { SectionCode = "IT" }];
         new CoursePlanService(Open(), Mapper) { LogData = Log() }.Save(edit, model.CoursePlanCode);
 
         var read = new CoursePlanService(Open(), Mapper).GetById(model.CoursePlanCode, 1, 1);
-        Assert.Equal(["Exits", "Welcome"], read.CoursePlanOutLines.Select(p => p.Name).Order());
+        Assert.Equal(["Drills", "Exits", "Welcome"], read.CoursePlanOutLines.Select(p => p.Name).Order());
         Assert.Equal(root, read.CoursePlanOutLines.Single(p => p.Name == "Exits").ParentCode);
+        Assert.Equal(read.CoursePlanOutLines.Single(p => p.Name == "Drills").CoursePlanOutLineCode, read.CoursePlanOutLines.Single(p => p.Name == "Welcome").ParentCode);
         Assert.Equal("IT", Assert.Single(read.CoursePlanSections).SectionCode);
         Assert.Equal((1, 4), (read.Audit.CreatedBy, read.Audit.ModifiedBy));
     }

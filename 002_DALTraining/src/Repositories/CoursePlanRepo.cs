@@ -166,10 +166,10 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             addedCoursePlanOutLines.ToList().ForEach(p =>
             {
                 var newGuid = Guid.NewGuid();
-                // Children are re-pointed before their parent gets its new Guid. Only parents
-                // inside the added set are followed, so an added child of an existing outline
-                // keeps that parent's code.
-                addedCoursePlanOutLines.Where(x => x.ParentCode == p.CoursePlanOutLineCode).ToList()
+                // Children, added or stored, are re-pointed before their parent gets its new
+                // Guid. Only parents inside the added set are followed, so an added child of an
+                // existing outline keeps that parent's code.
+                addedCoursePlanOutLines.Concat(dbCoursePlan.CoursePlanOutLines).Where(x => x.ParentCode == p.CoursePlanOutLineCode).ToList()
                     .ForEach(x =>
                     {
                         x.ParentCode = newGuid;
