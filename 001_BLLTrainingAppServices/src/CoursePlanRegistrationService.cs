@@ -152,7 +152,7 @@ namespace BLL.Training.AppServices
 
             var coursePlan = _unitOfWork.CoursePlanRepository.GetById(entity.CoursePlanCode);
 
-            HelperMethods.SendMail(_mapper,_unitOfWork, coursePlan, LogData.UserCode, new List<EmployeeDto> { employeeDto }, EmailTemplateTypesCode.CoursePlanRegistrationCanceled, SendMailData, actionByDto.Name, Resource.RegistrationCanceled, false);
+            HelperMethods.SendMail(_mapper,_unitOfWork, coursePlan, LogData.UserCode, new List<EmployeeDto> { employeeDto }, EmailTemplateTypesCode.CoursePlanRegistrationCanceled, SendMailData, actionByDto?.Name, Resource.RegistrationCanceled, false);
 
             return result;
         }
@@ -255,7 +255,7 @@ namespace BLL.Training.AppServices
             // promotion or rejection.
             model.RegistrationStatus = entity.RegistrationStatus;
             HelperMethods.SendMail(_mapper,_unitOfWork, coursePlan, actionBy, new List<EmployeeDto> { employeeDto }, emailTemplateTypesCode, SendMailData, 
-                actionByEmployeeDto.Name, CoursePlanRegistrationDto.GetRegistrationStatusName(model.RegistrationStatusEnum), true);
+                actionByEmployeeDto?.Name, CoursePlanRegistrationDto.GetRegistrationStatusName(model.RegistrationStatusEnum), true);
         }
 
         public int ChangeCoursePlanRegistrationStatus(CoursePlanRegistrationDto model)

@@ -133,10 +133,17 @@ public class CoursePlanRegistrationServiceTests
         Assert.Equal(TrainingCommonRes.RegistrationRemovingBySameUser, Assert.Throws<CustomException>(() => Service(smtp, user: 2).Remove(first.CoursePlanRegistrationCode)).Message);
         Service(smtp).Remove(first.CoursePlanRegistrationCode);
         Service(smtp).ChangeCoursePlanRegistrationStatus(second);
+        // A user with no employee of its own registers and removes a registration.
+        Seed(new SecurityUser { SecurityUserCode = 3, Name = "admin" });
+        var third = Registration(plan, 13);
+        third.Audit = AuditDto(user: 3);
+        Service(smtp, user: 3).Save(third);
+        Service(smtp, user: 3).Remove(third.CoursePlanRegistrationCode);
 
         Assert.Equal([(12, 1)], Registrations());
         Assert.Equal(12, Read(c => c.CoursePlanSessionAttendances.Single().EmployeeCode));
         Assert.Equal(12, Read(c => c.CoursePlanEmployeeDegrees.Single().EmployeeCode));
-        Assert.Equal(["Hala: Canceled by Omar", "Hala: Registered", "Nour: On the waiting list", "Nour: Registered by Omar"], smtp.ReceivedEmail.Select(Mail.Body).Order());
+        Assert.Equal(["Hala: Canceled by Omar", "Hala: Registered", "Nour: On the waiting list", "Nour: Registered by Omar", "Sami: Canceled by", "Sami: On the waiting list"],
+            smtp.ReceivedEmail.Select(Mail.Body).Order());
     }
 }
