@@ -195,9 +195,9 @@ namespace BLL.Training.AppServices
 
             // The row stays Waiting only when the main seats are full. If the waiting list already
             // holds CapacityWaitingList rows, the new row is deleted again. Example: a waiting
-            // capacity of 5 with 5 rows already waiting rejects the sixth. The check uses
-            // equality, so a count already above capacity does not trigger it.
-            if (entity.RegistrationStatus != (int)RegistrationStatus.Basic && waitingCount == coursePlan.CapacityWaitingList)
+            // capacity of 5 with 5 rows already waiting rejects the sixth, and so does a count
+            // already above capacity.
+            if (entity.RegistrationStatus != (int)RegistrationStatus.Basic && waitingCount >= coursePlan.CapacityWaitingList)
             {
                 // -1 serves as a local marker for a rejected registration; it is read below after
                 // the e-mail has been sent.

@@ -181,7 +181,8 @@ namespace BLL.Training.AppServices
 
             CoursePlan entity = _mapper.Map<CoursePlanDto, CoursePlan>(model);
 
-            var coursePlan = _unitOfWork.CoursePlanRepository.GetById(entity.CoursePlanCode);
+            var coursePlan = _unitOfWork.CoursePlanRepository.GetById(entity.CoursePlanCode) ??
+                             throw new CustomException(Resource.NotExistdata);
 
             // The status being requested comes from the mapped model, while the current state is
             // read from the stored plan.

@@ -541,11 +541,11 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         });
 
         var registeredEmployeeCoursePlanCount =
-            _context.CoursePlanRegistrations.Count(p => p.EmployeeCode == employeeCode && coursePlanCodes.Contains(p.CoursePlanCode));
+            _context.CoursePlanRegistrations.Where(p => p.EmployeeCode == employeeCode && coursePlanCodes.Contains(p.CoursePlanCode))
+                .Select(p => p.CoursePlanCode).Distinct().Count();
 
         // Open plans minus the plans the employee has already registered for. With 5 open plans
-        // and 2 registrations, the result is 3. If the employee has several registrations for one
-        // plan, the result can drop below the true number.
+        // and 2 registered plans, the result is 3; several registrations for one plan count once.
         return coursePlanCodes.Count - registeredEmployeeCoursePlanCount;
     }
 
