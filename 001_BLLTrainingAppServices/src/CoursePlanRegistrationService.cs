@@ -98,8 +98,8 @@ namespace BLL.Training.AppServices
         public CoursePlanRegistrationDto GetCoursePlanRegistrationByEmployeeCode(int coursePlanCode, int employeeCode)
         {
             var entity = _unitOfWork.CoursePlanRegistrationRepository.GetCoursePlanRegistrationByEmployeeCode(coursePlanCode, employeeCode);
-            CoursePlanEmployee meritalStatuse = _unitOfWork.CoursePlanRepository.GetCoursePlanForRegistrationByEmployeeCode(coursePlanCode, employeeCode);
-            var dto = _mapper.Map<CoursePlanRegistrationDto>(meritalStatuse);
+            CoursePlanEmployee coursePlanEmployee = _unitOfWork.CoursePlanRepository.GetCoursePlanForRegistrationByEmployeeCode(coursePlanCode, employeeCode);
+            var dto = _mapper.Map<CoursePlanRegistrationDto>(coursePlanEmployee);
             // -1 means the employee has no registration for this plan. The rest of the DTO comes
             // from the plan-for-employee lookup, not from the registration itself.
             dto.RegistrationStatus = entity == null ? -1 : entity.RegistrationStatus;

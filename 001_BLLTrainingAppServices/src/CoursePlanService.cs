@@ -213,9 +213,9 @@ namespace BLL.Training.AppServices
                     // The recipients are the employees matched by the plan's positions, levels and
                     // sections.
                     List<Employee> employees = _unitOfWork.CoursePlanRepository.GetEmployeesCodeByPositionsAndLevelsAndSections(entity.CoursePlanCode);
-                    List<EmployeeDto> employeeCode = _mapper.Map<List<EmployeeDto>>(employees);
+                    List<EmployeeDto> employeeDtos = _mapper.Map<List<EmployeeDto>>(employees);
 
-                    HelperMethods.SendMail(_mapper,_unitOfWork, coursePlan, model.Audit.ModifiedBy.GetValueOrDefault(), employeeCode, EmailTemplateTypesCode.CoursePlanPublished, SendMailData, string.Empty, string.Empty,true);
+                    HelperMethods.SendMail(_mapper,_unitOfWork, coursePlan, model.Audit.ModifiedBy.GetValueOrDefault(), employeeDtos, EmailTemplateTypesCode.CoursePlanPublished, SendMailData, string.Empty, string.Empty,true);
                     break;
                 // Cancelling applies no checks and sends no mail. Any status not listed here
                 // changes nothing, yet the commit still runs.
