@@ -63,20 +63,20 @@ namespace DAL.Training.Repositories
         public string Edit(CourseMedia entity)
         {
 
-            var course = _context.CourseMedias.SingleOrDefault(c => c.CourseMediaCode == entity.CourseMediaCode);
+            var dbCourseMedia = _context.CourseMedias.SingleOrDefault(c => c.CourseMediaCode == entity.CourseMediaCode);
 
-            // Audit must be loaded before its creation fields are read; without it course.Audit is
-            // null.
-            _context.Entry(course).Reference(p => p.Audit).Load();
-            entity.Audit.CreationDate = course.Audit.CreationDate;
-            entity.Audit.CreatedBy = course.Audit.CreatedBy;
+            // Audit must be loaded before its creation fields are read; without it
+            // dbCourseMedia.Audit is null.
+            _context.Entry(dbCourseMedia).Reference(p => p.Audit).Load();
+            entity.Audit.CreationDate = dbCourseMedia.Audit.CreationDate;
+            entity.Audit.CreatedBy = dbCourseMedia.Audit.CreatedBy;
 
             // Read before SetValues, which overwrites FileName on the tracked row.
-            var oldMediaDeletedFlag = course.FileName != entity.FileName ? course.FileName ?? string.Empty : string.Empty;
-            _context.Entry(course).CurrentValues.SetValues(entity);
-            _context.Entry(course.Audit).CurrentValues.SetValues(entity.Audit);
+            var deletedFile = dbCourseMedia.FileName != entity.FileName ? dbCourseMedia.FileName ?? string.Empty : string.Empty;
+            _context.Entry(dbCourseMedia).CurrentValues.SetValues(entity);
+            _context.Entry(dbCourseMedia.Audit).CurrentValues.SetValues(entity.Audit);
 
-            return oldMediaDeletedFlag;
+            return deletedFile;
         }
         public IEnumerable<CourseMedia> GetAll()
         {

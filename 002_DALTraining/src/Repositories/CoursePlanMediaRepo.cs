@@ -61,19 +61,19 @@ namespace DAL.Training.Repositories
         public string Edit(CoursePlanMedia entity)
         {
 
-            var course = _context.CoursePlanMedias.SingleOrDefault(c => c.CoursePlanMediaCode == entity.CoursePlanMediaCode);
+            var dbCoursePlanMedia = _context.CoursePlanMedias.SingleOrDefault(c => c.CoursePlanMediaCode == entity.CoursePlanMediaCode);
 
             // Loads Audit before copying its creation fields; unloaded, it is null.
-            _context.Entry(course).Reference(p => p.Audit).Load();
-            entity.Audit.CreationDate = course.Audit.CreationDate;
-            entity.Audit.CreatedBy = course.Audit.CreatedBy;
+            _context.Entry(dbCoursePlanMedia).Reference(p => p.Audit).Load();
+            entity.Audit.CreationDate = dbCoursePlanMedia.Audit.CreationDate;
+            entity.Audit.CreatedBy = dbCoursePlanMedia.Audit.CreatedBy;
 
             // Must run before SetValues replaces FileName on the tracked row.
-            var oldMediaDeletedFlag = course.FileName != entity.FileName ? course.FileName ?? string.Empty : string.Empty;
-            _context.Entry(course).CurrentValues.SetValues(entity);
-            _context.Entry(course.Audit).CurrentValues.SetValues(entity.Audit);
+            var deletedFile = dbCoursePlanMedia.FileName != entity.FileName ? dbCoursePlanMedia.FileName ?? string.Empty : string.Empty;
+            _context.Entry(dbCoursePlanMedia).CurrentValues.SetValues(entity);
+            _context.Entry(dbCoursePlanMedia.Audit).CurrentValues.SetValues(entity.Audit);
 
-            return oldMediaDeletedFlag;
+            return deletedFile;
         }
         public IEnumerable<CoursePlanMedia> GetAll()
         {
