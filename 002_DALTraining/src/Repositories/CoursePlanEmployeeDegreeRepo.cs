@@ -87,15 +87,15 @@ namespace DAL.Training.Repositories
         /// </summary>
         public void Edit(CoursePlanEmployeeDegree entity)
         {
-            var CoursePlanEmployeeDegree = _context.CoursePlanEmployeeDegrees.SingleOrDefault(c => c.CoursePlanEmployeeDegreeCode == entity.CoursePlanEmployeeDegreeCode);
+            var dbCoursePlanEmployeeDegree = _context.CoursePlanEmployeeDegrees.SingleOrDefault(c => c.CoursePlanEmployeeDegreeCode == entity.CoursePlanEmployeeDegreeCode);
 
-            _context.Entry(CoursePlanEmployeeDegree).Reference(p => p.Audit).Load();
+            _context.Entry(dbCoursePlanEmployeeDegree).Reference(p => p.Audit).Load();
 
-            entity.Audit.CreationDate = CoursePlanEmployeeDegree.Audit.CreationDate;
-            entity.Audit.CreatedBy = CoursePlanEmployeeDegree.Audit.CreatedBy;
+            entity.Audit.CreationDate = dbCoursePlanEmployeeDegree.Audit.CreationDate;
+            entity.Audit.CreatedBy = dbCoursePlanEmployeeDegree.Audit.CreatedBy;
 
-            _context.Entry(CoursePlanEmployeeDegree).CurrentValues.SetValues(entity);
-            _context.Entry(CoursePlanEmployeeDegree.Audit).CurrentValues.SetValues(entity.Audit);
+            _context.Entry(dbCoursePlanEmployeeDegree).CurrentValues.SetValues(entity);
+            _context.Entry(dbCoursePlanEmployeeDegree.Audit).CurrentValues.SetValues(entity.Audit);
 
         }
 

@@ -76,17 +76,17 @@ namespace DAL.Training.Repositories
 
         public void Edit(CoursePlanRegistration entity)
         {
-            var oldCoursePlan = _context!.CoursePlanRegistrations.SingleOrDefault(c => c.CoursePlanRegistrationCode == entity.CoursePlanRegistrationCode);
+            var dbCoursePlanRegistration = _context!.CoursePlanRegistrations.SingleOrDefault(c => c.CoursePlanRegistrationCode == entity.CoursePlanRegistrationCode);
 
             // Audit is loaded explicitly so the original creation values can be copied before
             // overwrite.
-            _context!.Entry(oldCoursePlan).Reference(p => p.Audit).Load();
+            _context!.Entry(dbCoursePlanRegistration).Reference(p => p.Audit).Load();
             // Creation date and author are kept from the stored row, so an edit never changes who
             // created it or when.
-            entity.Audit.CreationDate = oldCoursePlan!.Audit!.CreationDate;
-            entity.Audit.CreatedBy = oldCoursePlan!.Audit!.CreatedBy;
-            _context!.Entry(oldCoursePlan).CurrentValues.SetValues(entity);
-            _context!.Entry(oldCoursePlan.Audit).CurrentValues.SetValues(entity.Audit);
+            entity.Audit.CreationDate = dbCoursePlanRegistration!.Audit!.CreationDate;
+            entity.Audit.CreatedBy = dbCoursePlanRegistration!.Audit!.CreatedBy;
+            _context!.Entry(dbCoursePlanRegistration).CurrentValues.SetValues(entity);
+            _context!.Entry(dbCoursePlanRegistration.Audit).CurrentValues.SetValues(entity.Audit);
         }
 
         public IEnumerable<CoursePlanRegistration> GetAll()

@@ -76,8 +76,8 @@ public class CourseRepo : ICourseRepo<Course>
         entity.CourseOutLines.Where(p => p.ParentCode == Guid.Empty).ToList().ForEach(p => { p.ParentCode = null!; });
         // Stored outlines whose codes are absent from the incoming list are deleted; incoming
         // outlines with codes not yet stored are added; matching codes are updated in place.
-        var oldCOL = dbCourse.CourseOutLines.Where(p => !entity.CourseOutLines.Select(x => x.CourseOutLineCode).Contains(p.CourseOutLineCode)).ToList();
-        var newCOL = entity.CourseOutLines.Where(p => !dbCourse.CourseOutLines.Select(x => x.CourseOutLineCode).Contains(p.CourseOutLineCode)).ToList();
+        var removedCourseOutLines = dbCourse.CourseOutLines.Where(p => !entity.CourseOutLines.Select(x => x.CourseOutLineCode).Contains(p.CourseOutLineCode)).ToList();
+        var addedCourseOutLines = entity.CourseOutLines.Where(p => !dbCourse.CourseOutLines.Select(x => x.CourseOutLineCode).Contains(p.CourseOutLineCode)).ToList();
 
         // For example, stored outlines A, B and incoming B, C update B, add C and remove A.
         entity.CourseOutLines.Join(dbCourse.CourseOutLines,
@@ -89,9 +89,9 @@ public class CourseRepo : ICourseRepo<Course>
                 var existingCourseOutLine = dbCourse.CourseOutLines.SingleOrDefault(x => x.CourseOutLineCode == e.CourseOutLineCode);
                 _context.Entry(existingCourseOutLine).CurrentValues.SetValues(e);
             });
-        _context.CourseOutLines.AddRange(newCOL);
+        _context.CourseOutLines.AddRange(addedCourseOutLines);
         // Media are not synchronised on edit; only outlines are.
-        _context.CourseOutLines.RemoveRange(oldCOL);
+        _context.CourseOutLines.RemoveRange(removedCourseOutLines);
     }
 
     public IEnumerable<Course> GetAll()
