@@ -275,7 +275,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         // returned. Whole-company plans are always kept.
         if (search.ManagerUserCode != null)
         {
-            var solution1 =
+            var allCompanyCoursePlans =
                 solution.Where(p => p.IsForAllCompany).ToList(); //for all company records
 
             var managerEmployeeCodes = GetEmployeeCodesByManagerUserCode(search.ManagerUserCode.GetValueOrDefault());
@@ -283,13 +283,13 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             // Plans tied to named employees must list one of the manager's employees. The three
             // sets are built from separate conditions and joined by AddRange; a plan found by more
             // than one of them is returned once.
-            var solution2 = solution.Where(p =>
+            var employeeCoursePlans = solution.Where(p =>
                 p.IsDependOnEmployee &&
                 p.CoursePlanEmployees.Select(x => x.EmployeeCode).Intersect(managerEmployeeCodes).Any()).ToList();
 
             // Plans targeted by section, position and level must match at least one active
             // employee under the manager.
-            var solution3 = solution.Where(p =>
+            var targetedCoursePlans = solution.Where(p =>
                     !p.IsDependOnEmployee && GetEmployeesCodeByPositionsAndLevelsAndSections(
                             p.CoursePlanSections.Select(x => x.SectionCode).ToList(),
                             p.CoursePlanPositions.Select(x => x.PositionCode).ToList(),
@@ -299,9 +299,9 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
 
             var coursePlanList = new List<CoursePlan>();
 
-            coursePlanList.AddRange(solution1);
-            coursePlanList.AddRange(solution2);
-            coursePlanList.AddRange(solution3);
+            coursePlanList.AddRange(allCompanyCoursePlans);
+            coursePlanList.AddRange(employeeCoursePlans);
+            coursePlanList.AddRange(targetedCoursePlans);
 
             return coursePlanList.Distinct().ToList();
         }
