@@ -4,6 +4,7 @@ using DAL.Training.Entities;
 using DAL.Training.Model;
 using Microsoft.EntityFrameworkCore;
 using SharedKernel.Global.Entities;
+using SharedKernel.Training.Enums;
 using SST.ArchitectureBase.IRepositories;
 using SST.ExtensionMethods;
 using SST.ExtensionMethods.Paging;
@@ -145,7 +146,7 @@ namespace DAL.Training.Repositories
             // When the country code is "EG", an employee counts as active when Active is 1;
             // elsewhere the employee's HR status must be among the active codes. An employee with
             // a null HRStatusCode throws when .Value is read.
-            return _context.Employees.Where(x => (AppConfiguration.CountryCode == "EG" ? x.Active == 1 : statusList.Contains(x.HRStatusCode.Value)) && x.IsInternalTrainer == true).ToList();
+            return _context.Employees.Where(x => (AppConfiguration.CountryCode == "EG" ? x.Active == (byte?)EmployeeStatus.Active : statusList.Contains(x.HRStatusCode.Value)) && x.IsInternalTrainer == true).ToList();
         }
     }
 }
