@@ -226,13 +226,13 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
 
     private IQueryable<CoursePlan> GetSearch(SearchCoursePlanDto search)
     {
-        IQueryable<CoursePlan> solution = _context.CoursePlans.AsQueryable();
+        IQueryable<CoursePlan> coursePlans = _context.CoursePlans.AsQueryable();
 
         // A normal search combines every filter that has a value. A quick search ignores them all
         // and matches free text instead.
         if (!search.IsQuickSearch)
         {
-            solution = solution
+            coursePlans = coursePlans
                 .WhereIf(search.CourseCategoryCode.HasValue, p => p.Course.CourseCategoryCode == search.CourseCategoryCode)
                 .WhereIf(search.CourseCode.HasValue, p => p.CourseCode == search.CourseCode)
                 .WhereIf(search.FromDate.HasValue, p => p.FromDate >= search.FromDate)
@@ -246,7 +246,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         }
         else if(search.IsQuickSearch && !string.IsNullOrEmpty(search.SrchQuickSearch))
         {
-            solution = solution.Where(p => p.Course.CourseCategory.Arabic_Name.Contains(search.SrchQuickSearch) ||
+            coursePlans = coursePlans.Where(p => p.Course.CourseCategory.Arabic_Name.Contains(search.SrchQuickSearch) ||
                 p.Course.CourseCategory.Name.Contains(search.SrchQuickSearch) ||
                 p.Course.Arabic_Name.Contains(search.SrchQuickSearch) || p.Course.Name.Contains(search.SrchQuickSearch) 
                 || p.Course.CourseDescription.Contains(search.SrchQuickSearch) ||
@@ -257,7 +257,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             );
         }
 
-        return solution;
+        return coursePlans;
     }
 
     public PagingResult<CoursePlan> GetPagedSearch(SearchCoursePlanDto search)
@@ -269,27 +269,27 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
     {
         // The whole search result is loaded into memory here. The manager filter below runs per
         // plan and calls the database for each one.
-        var solution = GetSearch(search).ToList();
+        var coursePlans = GetSearch(search).ToList();
 
         // With a manager, only plans reaching at least one of the manager's employees are
         // returned. Whole-company plans are always kept.
         if (search.ManagerUserCode != null)
         {
             var allCompanyCoursePlans =
-                solution.Where(p => p.IsForAllCompany).ToList(); //for all company records
+                coursePlans.Where(p => p.IsForAllCompany).ToList(); //for all company records
 
             var managerEmployeeCodes = GetEmployeeCodesByManagerUserCode(search.ManagerUserCode.GetValueOrDefault());
 
             // Plans tied to named employees must list one of the manager's employees. The three
             // sets are built from separate conditions and joined by AddRange; a plan found by more
             // than one of them is returned once.
-            var employeeCoursePlans = solution.Where(p =>
+            var employeeCoursePlans = coursePlans.Where(p =>
                 p.IsDependOnEmployee &&
                 p.CoursePlanEmployees.Select(x => x.EmployeeCode).Intersect(managerEmployeeCodes).Any()).ToList();
 
             // Plans targeted by section, position and level must match at least one active
             // employee under the manager.
-            var targetedCoursePlans = solution.Where(p =>
+            var targetedCoursePlans = coursePlans.Where(p =>
                     !p.IsDependOnEmployee && GetEmployeesCodeByPositionsAndLevelsAndSections(
                             p.CoursePlanSections.Select(x => x.SectionCode).ToList(),
                             p.CoursePlanPositions.Select(x => x.PositionCode).ToList(),
@@ -306,7 +306,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             return coursePlanList.Distinct().ToList();
         }
 
-        return solution.ToList();
+        return coursePlans.ToList();
     }
 
 
@@ -471,11 +471,11 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         var employeeCodeList = new List<int>() { employeeCode };
 
         var coursePlanEmployeeCodeList = new List<int>();
-        var solution = new List<Employee>();
+        var employees = new List<Employee>();
 
         if (coursePlan?.IsForAllCompany == true)
         {
-            solution = _context.Employees
+            employees = _context.Employees
                 .Where(p => employeeCodeList.Contains(p.EmployeeCode))
                 .ToList();
         }
@@ -483,7 +483,7 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
         {
             coursePlanEmployeeCodeList = coursePlan.CoursePlanEmployees.Where(p => employeeCodeList.Contains(p.EmployeeCode)).Select(p =>p.EmployeeCode).ToList();
 
-            solution = _context.Employees
+            employees = _context.Employees
                 .Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode))
                 .ToList();
         }
@@ -493,18 +493,18 @@ public class CoursePlanRepo : ICoursePlanRepo<CoursePlan>
             coursePlanEmployeeCodeList = GetEmployeesCodeByPositionsAndLevelsAndSections(coursePlan.CoursePlanSections.Select(x => x.SectionCode).ToList(), coursePlan.CoursePlanPositions.Select(x => x.PositionCode).ToList(),
                     coursePlan.CoursePlanLevels.Select(x => x.LevelCode).ToList()).ToList();
 
-            solution = _context.Employees.Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode) && employeeCodeList.Contains(p.EmployeeCode))
+            employees = _context.Employees.Where(p => coursePlanEmployeeCodeList.Contains(p.EmployeeCode) && employeeCodeList.Contains(p.EmployeeCode))
                 .ToList();
         }
 
         // An employee the plan does not allow gets an empty CoursePlanEmployee rather than null.
-        return solution.Count > 0
+        return employees.Count > 0
             ? new CoursePlanEmployee
             {
                 EmployeeCode = employeeCode,
                 CoursePlanCode = coursePlanCode,
                 CoursePlan = coursePlan,
-                Employee = solution[0]
+                Employee = employees[0]
             }
             : new CoursePlanEmployee();
     }
