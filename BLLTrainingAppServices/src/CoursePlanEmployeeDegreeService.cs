@@ -92,8 +92,7 @@ public class CoursePlanEmployeeDegreeService : ICoursePlanEmployeeDegreeService,
         var entity = _mapper.Map<List<CoursePlanEmployeeDegreeDto>, List<DAL.Training.Entities.CoursePlanEmployeeDegree>>(model);
         _unitOfWork.CoursePlanEmployeeDegreeRepository.Add(entity.Where(p => p.CoursePlanEmployeeDegreeCode == 0).ToList());
         _unitOfWork.CoursePlanEmployeeDegreeRepository.Edit(entity.Where(p => p.CoursePlanEmployeeDegreeCode > 0).ToList());
-        var result = _unitOfWork.Commit();
-        return result;
+        return _unitOfWork.Commit();
     }
     /// <summary>
     /// An id of 0 inserts; otherwise the record with that id is updated.
